@@ -268,7 +268,7 @@ namespace DownloadManager
         {
             if (cbAlert.Checked)
             {
-                trayIcon.Tag = (localPath + "\\" + fileName);
+                trayIcon.Tag = Path.Combine(localPath, fileName);
                 trayIcon.ShowBalloonTip(2500, "Download complete!", fileName + " has successfully downloaded to " + localPath + ". (Click to find file)", System.Windows.Forms.ToolTipIcon.Info);
             }
         }

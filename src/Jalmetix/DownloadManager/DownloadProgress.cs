@@ -73,7 +73,7 @@ namespace DownloadManager
             set
             {
                 filename = value;
-                this.l_local.Text = localpath + "\\" + value;
+                this.l_local.Text = Path.Combine(localpath, value);
             }
         }
 
@@ -114,7 +114,7 @@ namespace DownloadManager
                     Directory.CreateDirectory(localpath);
                 }
 
-                String filepath = localpath + @"\" + url.Substring(url.LastIndexOf("/") + 1);
+                String filepath = Path.Combine(localpath, url.Substring(url.LastIndexOf("/") + 1));
                 this.l_local.Text = filepath;
 
                 wc = new WebClient();
@@ -170,7 +170,7 @@ namespace DownloadManager
 
             if (e.Cancelled)
             {
-                File.Delete(this.localpath + "\\" + this.filename);
+                File.Delete(Path.Combine(this.localpath, this.filename));
                 this.l_url.Text = "Cancelled!";
                 return;
             }
@@ -299,7 +299,7 @@ namespace DownloadManager
             // 
             // progressBar1
             // 
-            this.tableLayoutPanel1.SetColumnSpan(this.progressBar1, 4);
+            this.tableLayoutPanel1.SetColumnSpan(this.progressBar1, 3);
             this.progressBar1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.progressBar1.Location = new System.Drawing.Point(4, 73);
             this.progressBar1.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
