@@ -473,6 +473,7 @@ namespace DownloadManager
         {
             if (disposing && (components != null))
             {
+                trayIcon.Dispose(); // Mono's NotifyIcon(IContainer) does not join the container
                 components.Dispose();
             }
             base.Dispose(disposing);

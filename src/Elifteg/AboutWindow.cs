@@ -45,7 +45,7 @@ namespace Elifteg
             this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.bOK.Location = new System.Drawing.Point(230, 95);
             this.bOK.Name = "bOK";
-            this.bOK.Size = new System.Drawing.Size(100, 35);
+            this.bOK.Size = new System.Drawing.Size(100, 45);
             this.bOK.TabIndex = 2;
             this.bOK.Text = "OK";
             this.bOK.UseVisualStyleBackColor = true;
@@ -55,7 +55,7 @@ namespace Elifteg
             this.AcceptButton = this.bOK;
             this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 25F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(342, 142);
+            this.ClientSize = new System.Drawing.Size(342, 152);
             this.Controls.Add(this.bOK);
             this.Controls.Add(this.lVersion);
             this.Controls.Add(this.lName);

@@ -95,7 +95,7 @@ namespace Elifteg
             this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.bOK.Location = new System.Drawing.Point(164, 140);
             this.bOK.Name = "bOK";
-            this.bOK.Size = new System.Drawing.Size(100, 35);
+            this.bOK.Size = new System.Drawing.Size(100, 45);
             this.bOK.TabIndex = 5;
             this.bOK.Text = "OK";
             this.bOK.UseVisualStyleBackColor = true;
@@ -105,7 +105,7 @@ namespace Elifteg
             this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.bCancel.Location = new System.Drawing.Point(270, 140);
             this.bCancel.Name = "bCancel";
-            this.bCancel.Size = new System.Drawing.Size(100, 35);
+            this.bCancel.Size = new System.Drawing.Size(100, 45);
             this.bCancel.TabIndex = 6;
             this.bCancel.Text = "Cancel";
             this.bCancel.UseVisualStyleBackColor = true;
@@ -116,7 +116,7 @@ namespace Elifteg
             this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 25F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.bCancel;
-            this.ClientSize = new System.Drawing.Size(382, 187);
+            this.ClientSize = new System.Drawing.Size(382, 197);
             this.Controls.Add(this.bCancel);
             this.Controls.Add(this.bOK);
             this.Controls.Add(this.cbSaveCredentials);
