@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -121,14 +122,14 @@ namespace Elifteg.Tests
             }
         }
 
-        // Runs answer on the first shown T while a modal loop runs; returns how many it answered.
+        // Runs answer on the first modal T while its loop runs; returns how many it answered.
         private static Func<int> Answer<T>(Action<T> answer) where T : Form
         {
             int answered = 0;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
                 if (form == null) return;
                 timer.Stop();
                 answered++;
@@ -170,6 +171,13 @@ namespace Elifteg.Tests
             PumpUntil(() => Rows(window).Single().IsDone);
 
             Assert.Equal(Body("/files/a.bin"), File.ReadAllBytes(Path.Combine(downloads, "a.bin")));
+
+            Directory.CreateDirectory(Path.Combine(downloads, "b.bin"));
+            Type(window, "files/b.bin");
+            Get<Button>(window, "bDownload").PerformClick();
+            DownloadProgress failed = Rows(window).Single(row => row.DownloadURL.EndsWith("b.bin"));
+            PumpUntil(() => failed.IsDone);
+            Assert.DoesNotContain(Get<Label>(failed, "l_url").Text, new[] { "Complete!", failed.DownloadURL });
         }
 
         [Fact]
@@ -181,9 +189,14 @@ namespace Elifteg.Tests
             Assert.Equal("", Get<TextBox>(window, "tbManualAdd").Text);
             Type(window, "q/two.bin");
             Get<Button>(window, "bQueue").PerformClick();
+            Get<TextBox>(window, "tbManualAdd").Text = site.Substring("http://".Length) + "q/no-scheme.bin";
+            Get<Button>(window, "bQueue").PerformClick();
             Assert.Empty(requests);
 
+            Func<int> answered = Answer<Form>(box => box.Close());
             Get<Button>(window, "bStartQueue").PerformClick();
+            Assert.Equal(1, answered());
+            Assert.Equal(2, Rows(window).Length);
             Assert.True(Rows(window).All(row => row.IsDone));
             Assert.True(File.Exists(Path.Combine(downloads, "one.bin")));
             Assert.True(File.Exists(Path.Combine(downloads, "two.bin")));
@@ -217,6 +230,11 @@ namespace Elifteg.Tests
 
             Get<Button>(window, "bRemoveCompleted").PerformClick();
             Assert.Equal(site + "files/queued.bin", Rows(window).Single().DownloadURL);
+
+            Call(window, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.A));
+            Get<DownloadList>(window, "downloadList1").Refresh();
+            Application.DoEvents();
+            Assert.Equal(SystemColors.Highlight, Rows(window).Single().BackColor);
         }
 
         [Fact]
@@ -258,6 +276,19 @@ namespace Elifteg.Tests
             Assert.DoesNotContain("s3cret", xml);
             string savedPass = xml.Split(new[] { "<SavedPass>", "</SavedPass>" }, StringSplitOptions.None)[1];
             Assert.Equal("s3cret", Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(savedPass), null, DataProtectionScope.CurrentUser)));
+
+            string shown = null;
+            answered = Answer<CredentialInput>(dialog =>
+            {
+                shown = dialog.Username;
+                dialog.SaveCredentials = false;
+                Get<Button>(dialog, "bOK").PerformClick();
+            });
+            Get<SplitButton>(window, "bDownload").Menu.Items[0].PerformClick();
+            Assert.Equal(1, answered());
+            Assert.Equal("alice", shown);
+            Assert.Contains("<SaveCredentials>false</SaveCredentials>", File.ReadAllText(settingsFile));
+            Assert.DoesNotContain(savedPass, File.ReadAllText(settingsFile));
         }
 
         [Fact]
@@ -274,6 +305,10 @@ namespace Elifteg.Tests
 
             Assert.Equal(0, answered());
             Assert.Contains("/drop/d.bin Basic YWxpY2U6czNjcmV0", requests);
+
+            answered = Answer<CredentialInput>(dialog => dialog.Close());
+            Get<SplitButton>(window, "bDownload").Menu.Items[0].PerformClick();
+            Assert.Equal(1, answered());
         }
 
         [Fact]

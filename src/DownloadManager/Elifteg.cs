@@ -178,7 +178,7 @@ namespace DownloadManager
                 {
                     if (cbRequestCredsOnDrop.Checked)
                     {
-                        DoCredentialedAdd(true);
+                        DoCredentialedAdd(true, true);
                     }
                     else
                     {
@@ -189,7 +189,7 @@ namespace DownloadManager
                 {
                     if (cbRequestCredsOnDrop.Checked)
                     {
-                        DoCredentialedAdd(false);
+                        DoCredentialedAdd(false, true);
                     }
                     else
                     {
@@ -356,8 +356,8 @@ namespace DownloadManager
 
         private void SaveCredentials(CredentialInput ci)
         {
-            AppSettings.SavedUser = ProtectCredential(ci.Username);
-            AppSettings.SavedPass = ProtectCredential(ci.Password);
+            AppSettings.SavedUser = ProtectCredential(ci.SaveCredentials ? ci.Username : string.Empty);
+            AppSettings.SavedPass = ProtectCredential(ci.SaveCredentials ? ci.Password : string.Empty);
             AppSettings.SaveCredentials = ci.SaveCredentials;
             SaveSettings();
         }
@@ -389,7 +389,7 @@ namespace DownloadManager
             }
         }
 
-        private void DoCredentialedAdd(bool immediate)
+        private void DoCredentialedAdd(bool immediate, bool dropped = false)
         {
             try
             {
@@ -399,7 +399,7 @@ namespace DownloadManager
                     ci = LoadCredentials(ci);
                 }
                 DialogResult dr = DialogResult.Ignore;
-                if ((!cbUseSavedCredsOnDrop.Checked) || (ci.Username == string.Empty && ci.Password == string.Empty))
+                if ((!dropped || !cbUseSavedCredsOnDrop.Checked) || (ci.Username == string.Empty && ci.Password == string.Empty))
                 {
                     dr = ci.ShowDialog(this);
                 }
@@ -412,7 +412,7 @@ namespace DownloadManager
                 {
 
                     downloadList1.AddDownload(tbManualAdd.Text, tbSaveFilesTo.Text, immediate, ci.Username, ci.Password);
-                    if (ci.SaveCredentials)
+                    if (ci.SaveCredentials || AppSettings.SaveCredentials)
                     {
                         SaveCredentials(ci);
                     }

@@ -208,7 +208,7 @@ namespace DownloadManager
                 g.DrawRectangle(this.border, this.x, this.yy, this.xx - this.x, this.y - this.yy);
                 this.CheckIntersect(this.x, this.yy, this.xx - this.x, this.y - this.yy);
             }
-            else
+            else if (this.x != 0 || this.y != 0)
             {
                 g.FillRectangle(b, this.x, this.y, this.xx - this.x, this.yy - this.y);
                 g.DrawRectangle(this.border, this.x, this.y, this.xx - this.x, this.yy - this.y);

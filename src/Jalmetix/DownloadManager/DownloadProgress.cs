@@ -152,8 +152,9 @@ namespace DownloadManager
                 wc.DownloadFileAsync(uri, filepath);
                 wc.Dispose();
             }
-            catch (WebException wex)
+            catch (Exception wex)
             {
+                this.IsDone = true;
                 MessageBox.Show(wex.Message, wex.Message.Substring(0, 10) + "...", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (this.RemoveClickedEvent != null)
                 {
@@ -172,6 +173,12 @@ namespace DownloadManager
             {
                 File.Delete(Path.Combine(this.localpath, this.filename));
                 this.l_url.Text = "Cancelled!";
+                return;
+            }
+
+            if (e.Error != null)
+            {
+                this.l_url.Text = e.Error.Message;
                 return;
             }
             
