@@ -76,10 +76,10 @@ namespace DownloadManager
             if (File.Exists(SettingsFile))
             {
                 XmlSerializer mySerializer = new XmlSerializer(AppSettings.GetType());
-                StreamReader myWriter = new StreamReader(SettingsFile);
-                AppSettings = (EliftegSettings)mySerializer.Deserialize(myWriter);
-                myWriter.Close();
-                myWriter.Dispose();
+                StreamReader myReader = new StreamReader(SettingsFile);
+                AppSettings = (EliftegSettings)mySerializer.Deserialize(myReader);
+                myReader.Close();
+                myReader.Dispose();
                 cbDownloadInOrder.Checked = AppSettings.InOrder;
                 cbPin.Checked = AppSettings.Pin;
                 cbDownloadImmediately.Checked = AppSettings.DroppedImmediately;
@@ -159,21 +159,21 @@ namespace DownloadManager
             return input != 0;
         }
 
-        private void Form1_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
+        private void Elifteg_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.Text))
             {
-                string x = e.Data.GetData(DataFormats.StringFormat).ToString();
-                if (x.Contains("\n"))
+                string url = e.Data.GetData(DataFormats.StringFormat).ToString();
+                if (url.Contains("\n"))
                 {
-                    x = x.Substring(0, x.IndexOf("\n"));
+                    url = url.Substring(0, url.IndexOf("\n"));
                 }
-                if (!x.Contains("http://") && !x.Contains("https://"))
+                if (!url.Contains("http://") && !url.Contains("https://"))
                 {
-                    x = String.Empty;
+                    url = String.Empty;
                     return;
                 }
-                tbManualAdd.Text = x;
+                tbManualAdd.Text = url;
                 if (cbDownloadImmediately.Checked)
                 {
                     if (cbRequestCredsOnDrop.Checked)
@@ -199,7 +199,7 @@ namespace DownloadManager
             }
         }
 
-        private void Form1_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
+        private void Elifteg_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.Text) ||
                 e.Data.GetDataPresent("UniformResourceLocator"))
@@ -220,7 +220,7 @@ namespace DownloadManager
             SaveSettings();
         }
 
-        private void Form1_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+        private void Elifteg_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
             AppSettings.InOrder = cbDownloadInOrder.Checked;
             AppSettings.Pin = cbPin.Checked;
@@ -295,7 +295,7 @@ namespace DownloadManager
             }
         }
 
-        private void button5_Click(object sender, EventArgs e)
+        private void bClearList_Click(object sender, EventArgs e)
         {
             downloadList1.ClearAll();
         }
@@ -651,7 +651,7 @@ namespace DownloadManager
             this.mnuExtendedQueueOptions.ImageScalingSize = new System.Drawing.Size(24, 24);
             this.mnuExtendedQueueOptions.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.provideCredentialsQueueToolStripMenuItem});
-            this.mnuExtendedQueueOptions.Name = "mnuExtendedDownloadOptions";
+            this.mnuExtendedQueueOptions.Name = "mnuExtendedQueueOptions";
             this.mnuExtendedQueueOptions.Size = new System.Drawing.Size(249, 36);
             // 
             // provideCredentialsQueueToolStripMenuItem
@@ -671,7 +671,7 @@ namespace DownloadManager
             this.bClearList.TabIndex = 14;
             this.bClearList.Text = "Clear List";
             this.bClearList.UseVisualStyleBackColor = true;
-            this.bClearList.Click += new System.EventHandler(this.button5_Click);
+            this.bClearList.Click += new System.EventHandler(this.bClearList_Click);
             // 
             // bRemoveCompleted
             // 
@@ -875,10 +875,10 @@ namespace DownloadManager
             this.MinimumSize = new System.Drawing.Size(652, 477);
             this.Name = "Elifteg";
             this.Text = "Elifteg Download Manager";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Elifteg_FormClosing);
             this.Load += new System.EventHandler(this.Elifteg_Load);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form1_DragDrop);
-            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.Form1_DragEnter);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Elifteg_DragDrop);
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.Elifteg_DragEnter);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Elifteg_KeyDown);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.Elifteg_KeyUp);
             this.Resize += new System.EventHandler(this.Elifteg_Resize);
