@@ -132,8 +132,8 @@ namespace DownloadManager
         /// <summary>
         /// Download all "downloads" that reside in the list
         /// </summary>
-        /// <param name="asynchronously">Whether it will block until all downloads are complete</param>
-        public void DownloadAll(bool asynchronously)
+        /// <param name="inOrder">Whether it will block until all downloads are complete</param>
+        public void DownloadAll(bool inOrder)
         {
             foreach (Control c in this.Controls)
             {
@@ -144,7 +144,7 @@ namespace DownloadManager
                     {
                         dp.DownloadFile();
 
-                        if (asynchronously)
+                        if (inOrder)
                         {
                             while (!dp.IsDone)
                             {

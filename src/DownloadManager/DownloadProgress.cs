@@ -152,10 +152,10 @@ namespace DownloadManager
                 wc.DownloadFileAsync(uri, filepath);
                 wc.Dispose();
             }
-            catch (Exception wex)
+            catch (Exception ex)
             {
                 this.IsDone = true;
-                MessageBox.Show(wex.Message, wex.Message.Substring(0, 10) + "...", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ex.Message, ex.Message.Substring(0, 10) + "...", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (this.RemoveClickedEvent != null)
                 {
                     this.RemoveClickedEvent(this);
@@ -196,7 +196,7 @@ namespace DownloadManager
         {
             try
             {
-                int percentage = (int)Math.Round((double)e.BytesReceived / (double)filesize * 100, 0);
+                int percentage = (int)Math.Round((double)e.BytesReceived / filesize * 100, 0);
                 this.progressBar1.Value = percentage;
             }
             catch (Exception)
